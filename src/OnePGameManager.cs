@@ -43,8 +43,8 @@ public class OnePGameManager : MonoBehaviour
         setBricksColor(rightBricks);
         // initialize ball
         Instantiate(oBall);
-        bottomLeft = Camera.main.ScreenToWorldPoint(new Vector2(0, 0));
-        topRight = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
+        GameManager.bottomLeft = bottomLeft = Camera.main.ScreenToWorldPoint(new Vector2(0, 0));
+        GameManager.topRight = topRight = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
         // initialize paddle
         paddle pr = Instantiate(P);
         paddle pl = Instantiate(P);
