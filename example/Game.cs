@@ -1,7 +1,6 @@
 // Plays the engine's part for the game's scripts: builds the three scenes they load, runs frames and turns
 // typed lines into keys, axes, button clicks and ball collisions (see README.md).
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -41,7 +41,7 @@ namespace UnityEngine
         internal List<Component> components = new();
         bool active = true;
 
-        public GameObject(string name = "GameObject")
+        public GameObject(string name)
         {
             this.name = name;
             AddComponent<Transform>();
@@ -49,7 +49,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         internal bool inScene => transform.parent?.gameObject.inScene ?? Engine.roots.Contains(transform);
 
