@@ -16,7 +16,7 @@ namespace UnityEngine
         /// </summary>
         public static T Instantiate<T>(T original) where T : Object
         {
-            var source = (original as Component)?.gameObject ?? original as GameObject;
+            var source = Owner(original);
             var copy = source.Copy(null);
             copy.name = source.name + "(Clone)";
             Engine.Enable(copy);
@@ -26,11 +26,13 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             var copy = Instantiate(original);
-            var transform = (copy as Component)?.transform ?? (copy as GameObject).transform;
+            var transform = Owner(copy).transform;
             transform.position = position;
             transform.rotation = rotation;
             return copy;
         }
+
+        static GameObject Owner(Object obj) => (obj as Component)?.gameObject ?? (GameObject)obj;
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy((GameObject)obj, t);
     }
