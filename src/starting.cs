@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Shows the menu pieces when enabled, with gameInfo intended to appear after a short delay.
+/// Shows the menu pieces when enabled, with gameInfo appearing after a short delay.
 /// </summary>
 public class starting : MonoBehaviour
 {
@@ -14,8 +14,6 @@ public class starting : MonoBehaviour
         gameInfo.SetActive(false);
         esc.SetActive(false);
         showMenu();
-        // Activates both at once, so the delayed Show calls change nothing visible.
-        showStarter();
     }
     void showMenu()
     {

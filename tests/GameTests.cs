@@ -31,6 +31,7 @@ public class GameTests
     public void MenuShowsGameInfoAndEsc()
     {
         Game.Start();
+        Game.Run("frames 7");
         Assert.NotNull(Named("gameInfo"));
         Assert.NotNull(Named("esc"));
     }
